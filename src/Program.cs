@@ -14,7 +14,7 @@ namespace npm_auto_version
         {
             // Both filters are substring tests on the full path, so any path containing
             // "node_modules" anywhere is skipped.
-            var files = Directory.GetFiles("./", "package.json", SearchOption.AllDirectories).Where(file => !file.Contains("node_modules") && !file.Contains("\\dist\\"));
+            var files = Directory.GetFiles("./", "package.json", SearchOption.AllDirectories).Where(file => !file.Contains("node_modules") && !file.Contains(string.Format("{0}dist{0}", Path.DirectorySeparatorChar)));
             foreach (var file in files)
             {
                 var lines = File.ReadAllLines(file);
@@ -41,15 +41,13 @@ namespace npm_auto_version
                         var aftered = oldVer.Split('.')[2];
                         if (aftered.Split('-').Length > 1)
                         {
-                            var after = aftered.Split('-')[1];
+                            var after = oldVer.Substring(oldVer.IndexOf('-') + 1);
                             // Only the text after the first "-" is kept: "1.2.3-rc-1" becomes
-                            // "1.2.4-rc".
+                            // "1.2.4-rc-1".
                             newVer = string.Format("{0}.{1}.{2}-{3}", left, middle, lastIndex, after);
                         }
 
-                        // The rewritten line keeps its trimmed form, so its original indentation
-                        // is lost.
-                        lines[i] = newLine.Replace(oldVer, newVer);
+                        lines[i] = lines[i].Replace(oldVer, newVer);
                         break;
                     }
                 }
