@@ -22,12 +22,12 @@ namespace npm_auto_version
                 var oldVer = "";
                 for (var i = 0; i < lines.Count(); i++)
                 {
-                    var newLine = lines[i].Trim('\t', ' ');
-                    if (newLine.StartsWith("\"version\""))
+                    var trimmedLine = lines[i].Trim('\t', ' ');
+                    if (trimmedLine.StartsWith("\"version\""))
                     {
                         // For a line like "version": "1.2.3-beta", the quote-split pieces are
                         // version, :, 1.2.3-beta, so index 2 holds the version.
-                        var hehehh = newLine.Split(new[] { '"' }, StringSplitOptions.RemoveEmptyEntries);
+                        var hehehh = trimmedLine.Split(new[] { '"' }, StringSplitOptions.RemoveEmptyEntries);
                         oldVer = hehehh[2];
                         var left = oldVer.Split('.')[0];
                         var middle = oldVer.Split('.')[1];
