@@ -27,8 +27,8 @@ namespace npm_auto_version
                     {
                         // For a line like "version": "1.2.3-beta", the quote-split pieces are
                         // version, :, 1.2.3-beta, so index 2 holds the version.
-                        var hehehh = trimmedLine.Split(new[] { '"' }, StringSplitOptions.RemoveEmptyEntries);
-                        oldVer = hehehh[2];
+                        var parts = trimmedLine.Split(new[] { '"' }, StringSplitOptions.RemoveEmptyEntries);
+                        oldVer = parts[2];
                         var left = oldVer.Split('.')[0];
                         var middle = oldVer.Split('.')[1];
                         var right = oldVer.Split('.')[2];
