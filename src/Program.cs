@@ -35,16 +35,16 @@ namespace npm_auto_version
                         // Only the numeric part before "-" is parsed: "3-beta" gives 3, and a
                         // non-numeric patch throws.
                         right = right.Split('-')[0];
-                        var lastIndex = int.Parse(right);
-                        lastIndex++;
-                        newVer = string.Format("{0}.{1}.{2}", left, middle, lastIndex);
+                        var patchNumber = int.Parse(right);
+                        patchNumber++;
+                        newVer = string.Format("{0}.{1}.{2}", left, middle, patchNumber);
                         var aftered = oldVer.Split('.')[2];
                         if (aftered.Split('-').Length > 1)
                         {
                             var after = oldVer.Substring(oldVer.IndexOf('-') + 1);
                             // Only the text after the first "-" is kept: "1.2.3-rc-1" becomes
                             // "1.2.4-rc-1".
-                            newVer = string.Format("{0}.{1}.{2}-{3}", left, middle, lastIndex, after);
+                            newVer = string.Format("{0}.{1}.{2}-{3}", left, middle, patchNumber, after);
                         }
 
                         lines[i] = lines[i].Replace(oldVer, newVer);
