@@ -38,13 +38,13 @@ namespace npm_auto_version
                         var patchNumber = int.Parse(right);
                         patchNumber++;
                         newVer = string.Format("{0}.{1}.{2}", left, middle, patchNumber);
-                        var aftered = oldVer.Split('.')[2];
-                        if (aftered.Split('-').Length > 1)
+                        var patchWithSuffix = oldVer.Split('.')[2];
+                        if (patchWithSuffix.Split('-').Length > 1)
                         {
-                            var after = oldVer.Substring(oldVer.IndexOf('-') + 1);
+                            var suffix = oldVer.Substring(oldVer.IndexOf('-') + 1);
                             // Only the text after the first "-" is kept: "1.2.3-rc-1" becomes
                             // "1.2.4-rc-1".
-                            newVer = string.Format("{0}.{1}.{2}-{3}", left, middle, patchNumber, after);
+                            newVer = string.Format("{0}.{1}.{2}-{3}", left, middle, patchNumber, suffix);
                         }
 
                         lines[i] = lines[i].Replace(oldVer, newVer);
